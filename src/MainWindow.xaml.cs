@@ -423,6 +423,9 @@ namespace Internetradioluisteren_3._0
 
         private void SearchBox_TextChanged(object sender, TextChangedEventArgs e)
         {
+            // The list's view is filtered, so the bound list itself stays unchanged. An empty box
+            // matches every station.
+            StationListBox.Items.Filter = item => ((RadioStation)item).Name.Contains(SearchBox.Text, StringComparison.OrdinalIgnoreCase);
         }
 
         private void StationListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
