@@ -349,18 +349,28 @@ namespace Internetradioluisteren_3._0
                     while (isOpnameActief)
                     {
                         int read = reader.Read(buffer, 0, buffer.Length);
-                        // A read of zero means the stream has ended. Leaving the loop lets both
-                        // using blocks dispose the writer and reader, which closes the MP3 file.
-                        if (read == 0) break;
+                        // A read of zero means the stream has ended, which ends the recording as a
+                        // stop would. Leaving the loop lets both using blocks dispose the writer and
+                        // reader, which closes the MP3 file.
+                        if (read == 0)
+                        {
+                            Dispatcher.Invoke(() => { isOpnameActief = false; BtnRecord.Content = "●"; });
+                            break;
+                        }
                         writer.Write(buffer, 0, read);
                     }
                 }
             }
             catch (Exception ex)
             {
-                // This method runs on a thread-pool thread, so the message box has to be
-                // marshalled to the UI thread through the Dispatcher.
-                Dispatcher.Invoke(() => MessageBox.Show(ex.Message));
+                // This method runs on a thread-pool thread, so the button and the message box have
+                // to be reached on the UI thread through the Dispatcher. A failed recording is over.
+                Dispatcher.Invoke(() =>
+                {
+                    isOpnameActief = false;
+                    BtnRecord.Content = "●";
+                    MessageBox.Show(ex.Message);
+                });
             }
         }
 
@@ -372,13 +382,26 @@ namespace Internetradioluisteren_3._0
                 // time and the old connection is closed.
                 StopAudio();
                 outputDevice = new WaveOutEvent();
-                // Opening the reader connects to the stream here on the UI thread, so a slow
-                // server delays the window until it answers.
-                audioReader = new MediaFoundationReader(selectedStation.Url);
-                // Init must be called before Play. It binds the reader as the output's sample
-                // source.
-                outputDevice.Init(audioReader);
-                outputDevice.Play();
+                try
+                {
+                    // Opening the reader connects to the stream here on the UI thread, so a slow
+                    // server delays the window until it answers.
+                    audioReader = new MediaFoundationReader(selectedStation.Url);
+                    // Init must be called before Play. It binds the reader as the output's sample
+                    // source.
+                    outputDevice.Init(audioReader);
+                    // The new device starts at the slider's current volume.
+                    outputDevice.Volume = (float)VolumeSlider.Value;
+                    outputDevice.Play();
+                }
+                catch (Exception ex)
+                {
+                    // A station that is offline, unreachable or in an unsupported format leaves
+                    // nothing playing: the window returns to its stopped state and shows why.
+                    BtnStop_Click(sender, e);
+                    MessageBox.Show(ex.Message);
+                    return;
+                }
                 TxtNowPlaying.Text = selectedStation.Name;
                 // The timer is started on every play. Starting an already running DispatcherTimer
                 // leaves it running.
